@@ -233,7 +233,7 @@ namespace BelmeNo
 		/// </summary>
 		public string RecupererValeurParametre(string section, string key)
 		{
-            if (section != null) section = "[" + section.ToUpper() + "]";
+            if (section != null) section = (_stringDebutSection + section + _stringFinSection).ToUpper();
 			string valeur = null;
 			key = section + key.ToUpper();
 

@@ -431,7 +431,7 @@ namespace BelmeNo.CCom
         {
             // The body lines are joined into one string by CFormat before the general overload
             // runs.
-            return EnvoyerMail(emailExpediteur, emailsDestinataires, serveurSMTP, sujet, CFormat.ConvertirArrayListToString(corpsMessage, "\\r\\n"), null, null, PRIORITE.NORMALE, FORMAT.TEXTE, null, null, null);
+            return EnvoyerMail(emailExpediteur, emailsDestinataires, serveurSMTP, sujet, CFormat.ConvertirArrayListToString(corpsMessage, "\r\n"), null, null, PRIORITE.NORMALE, FORMAT.TEXTE, null, null, null);
         }
         #endregion //Méthodes publiques
     }

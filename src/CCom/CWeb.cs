@@ -10,8 +10,9 @@ namespace BelmeNo.CCom
     public class CWeb
     {
         /// <summary>
-        /// Static, so it is shared by all callers. IsAuMoinsUneUrlOk overwrites it, and concurrent
-        /// calls see each other's text.
+        /// Static, so it is shared by all callers. CheckUrl writes each URL's answer here, then
+        /// IsAuMoinsUneUrlOk overwrites it with the failed URLs, and concurrent calls see each
+        /// other's text.
         /// </summary>
         public static string Messages;
 
@@ -30,6 +31,7 @@ namespace BelmeNo.CCom
 				Stream sisr = webClient.OpenRead(url);
                 StreamReader sr = new StreamReader(sisr);
                 traceSourcePageInternet = sr.ReadToEnd();
+                sr.Close();
             }
             catch (Exception)
             {
@@ -159,6 +161,7 @@ namespace BelmeNo.CCom
                 // The timeout is 300 ms, so a server that answers more slowly counts as absent.
                 req.Timeout = 300;
 				HttpWebResponse resp = (HttpWebResponse)req.GetResponse();
+                resp.Close();
             }
             catch
             {
@@ -172,7 +175,8 @@ namespace BelmeNo.CCom
 
         public static string CheckUrl(string myUrlOuIP)
         {
-            return "OK";
+            Messages = IsExistUrl(myUrlOuIP);
+            return Messages;
         }
 
 
@@ -184,6 +188,7 @@ namespace BelmeNo.CCom
 				// on the first success; otherwise returns the second attempt's exception message.
 				HttpWebRequest req = (HttpWebRequest)WebRequest.Create(BuildUrl(Host));
                 HttpWebResponse resp = (HttpWebResponse)req.GetResponse();
+                resp.Close();
                 return "OK";
             }
             catch (Exception)
@@ -192,6 +197,7 @@ namespace BelmeNo.CCom
                 {
 					HttpWebRequest req = (HttpWebRequest)WebRequest.Create(BuildUrl(Host) + "\\");
                     HttpWebResponse resp = (HttpWebResponse)req.GetResponse();
+                    resp.Close();
                     return "OK";
                 }
                 catch (Exception e1)
