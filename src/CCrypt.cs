@@ -86,7 +86,7 @@ namespace BelmeNo
             try
             {
                 // Ouvre le fichier pour y lire son contenu
-                FileStream sauvegarde = File.Open(chemin, FileMode.OpenOrCreate);
+                FileStream sauvegarde = File.Open(chemin, FileMode.Open);
                 // Création des élements de décryptage
                 Rijndael rj = Rijndael.Create();
                 // Crée le décryptage à partir du fichier et des paramètres de l'objet Rijndael (notre clé et notre initialisateur)

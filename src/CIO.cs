@@ -133,9 +133,8 @@ namespace BelmeNo
 			// On ouvre le fichier
 			try
 			{
-				StreamWriter fichier = File.AppendText(_nomFichier);
-				fichier.WriteLine(ligneTexte);
-				fichier.Close();
+				using (StreamWriter fichier = File.AppendText(_nomFichier))
+					fichier.WriteLine(ligneTexte);
 			}
 			catch(IOException e)
 			{
@@ -245,7 +244,7 @@ namespace BelmeNo
 		{
 			bool retour = RenommerFichier(_nomFichier, nouveauNomFichier);
 			if (retour)
-				_nomFichier = nouveauNomFichier;
+				_nomFichier = Path.Combine(Path.GetDirectoryName(_nomFichier), Path.GetFileName(nouveauNomFichier));
 			return retour;
 		}
 
@@ -280,7 +279,7 @@ namespace BelmeNo
 				// splitter le chemin & nom de fichier
 				string[] ensembleCheminNomFichierSplitte = SplitNomRepertoireChemin(nomFichier);
 				// vérifier si répertoire existe sinon créer
-				if (!IsRepertoireExistant(ensembleCheminNomFichierSplitte[0]) && !CreerRepertoire(ensembleCheminNomFichierSplitte[0])) return null; // impossible de créer le répertoire
+				if (!CUtil.IsStringVideOuNull(ensembleCheminNomFichierSplitte[0]) && !IsRepertoireExistant(ensembleCheminNomFichierSplitte[0]) && !CreerRepertoire(ensembleCheminNomFichierSplitte[0])) return null; // impossible de créer le répertoire
 				
 				FileStream createFile = File.Create(nomFichier);
 				createFile.Close();
@@ -404,6 +403,8 @@ namespace BelmeNo
 			{
 				try
 				{
+					if (Path.GetFullPath(nouveauChemin) == Path.GetFullPath(cheminFichierADeplacer))
+						return true; // le fichier est déjà à cet endroit
 					if (System.IO.File.Exists(nouveauChemin))
 						System.IO.File.Delete(nouveauChemin);
 					System.IO.File.Move(cheminFichierADeplacer, nouveauChemin);
@@ -447,7 +448,7 @@ namespace BelmeNo
 
         public static string GetNameDernierRep(string rep)
         {
-            rep = rep.Replace("\\", "/");
+            rep = rep.Replace("\\", "/").TrimEnd('/');
 
             while (rep.Contains("//"))
                 rep = rep.Replace("//", "/");

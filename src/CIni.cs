@@ -159,7 +159,7 @@ namespace BelmeNo
 						if (ligne.StartsWith(_stringDebutSection)) 
 						{	// si cette ligne commence par le debut de section, c'est une nouvelle section
 							// nouvelle section
-							nomSection = ligne.Substring(0, ligne.IndexOf(_stringFinSection)+1).ToUpper();
+							nomSection = ligne.Substring(0, ligne.IndexOf(_stringFinSection)+_stringFinSection.Length).ToUpper();
 						}
 						else
 						{		// sinon on va récupérer la partie gauche du séparateur (equivaut au nom de la variable)
@@ -170,21 +170,20 @@ namespace BelmeNo
 							if(ligne.IndexOf(_stringSeparateur) >= 0)
 							{
 								keyParam = ligne.Substring(0, ligne.IndexOf(_stringSeparateur));
-								valeurParam = ligne.Substring(ligne.IndexOf(_stringSeparateur)+1);
+								valeurParam = ligne.Substring(ligne.IndexOf(_stringSeparateur)+_stringSeparateur.Length);
 							}
-							else // changement de separateur en cours de lecture
+							else // autre separateur pour cette ligne seulement
 							{
-								if (_stringSeparateur == "=") _stringSeparateur = ":";
-								else _stringSeparateur = "=";
+								string autreSeparateur = (_stringSeparateur == "=") ? ":" : "=";
 
-								if(ligne.IndexOf(_stringSeparateur) >= 0)
+								if(ligne.IndexOf(autreSeparateur) >= 0)
 								{
-									keyParam = ligne.Substring(0, ligne.IndexOf(_stringSeparateur));
-									valeurParam = ligne.Substring(ligne.IndexOf(_stringSeparateur)+1);
+									keyParam = ligne.Substring(0, ligne.IndexOf(autreSeparateur));
+									valeurParam = ligne.Substring(ligne.IndexOf(autreSeparateur)+1);
 								}
 							}
 
-							contenuFichierIni.Add(nomSection+keyParam.ToUpper(), valeurParam);
+							contenuFichierIni.Add(nomSection+keyParam.Trim().ToUpper(), valeurParam.Trim());
 						}
 					}
 
@@ -197,6 +196,7 @@ namespace BelmeNo
 			{
 				IsErreurRecupIni = true;
 				Console.Error.WriteLine("L'erreur suivante s'est produite : " + e);
+				return -1;
 			}
 			finally
 			{

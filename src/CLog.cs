@@ -35,7 +35,7 @@ namespace BelmeNo
             }
             else
             {
-                string path = System.IO.Path.GetFullPath(nomFichier).Replace(System.IO.Path.GetFileName(nomFichier), "");
+                string path = System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(nomFichier));
                 if (!Directory.Exists(path))
                     Directory.CreateDirectory(path);
             }
@@ -91,7 +91,7 @@ namespace BelmeNo
                              , "=================== DEBUT DETAIL ERREUR ====================================================================" 
                              , "Message : " + e.Message
                              , "Stack Trace : " + e.StackTrace
-                             , null
+                             , texte
                              , "=================== FIN DETAIL ERREUR ======================================================================"
                              , " "};
 			this.EcrireDesLignes(lignes);	
@@ -105,7 +105,7 @@ namespace BelmeNo
                              , "=================== DEBUT DETAIL ERREUR CRITIQUE ============================================================"
                              , "Message : " + e.Message
                              , "Stack Trace : " + e.StackTrace
-                             , null
+                             , texte
                              , "=================== FIN DETAIL ERREUR CRITIQUE ==============================================================="
                              , " "};
 			this.EcrireDesLignes(lignes);	

@@ -53,6 +53,7 @@ namespace BelmeNo
             // The Graphics is released before returning, leaving the caller as sole owner of the
             // bitmap.
             gfx.Dispose();
+            ImgAttributes.Dispose();
             return newImg;
         }
 

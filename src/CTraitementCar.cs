@@ -128,8 +128,8 @@ namespace BelmeNo
                     if (!CUtil.IsStringVideOuNull(resultTmp))
                     {
                         arrayBlocs = CUtil.AddToArray(arrayBlocs, resultTmp);
-                        resultTmp = GetTexteEntreSeparateur(texteSourceTmp, sepDebut, sepFin, true);
                     }
+                    resultTmp = GetTexteEntreSeparateur(texteSourceTmp, sepDebut, sepFin, true);
                 }
             }
             catch (Exception e)

@@ -271,12 +271,11 @@ namespace BelmeNo.CCom
             //Initialisation du corps du mail
             unEmail.Body = corpsMessage.Trim();
 
-            //E-mail déclaré en unicode
-            unEmail.BodyEncoding = Encoding.Unicode;
+            //E-mail déclaré en UTF-8
+            unEmail.BodyEncoding = Encoding.UTF8;
 
             // Everything above runs outside the try, so only the send itself is caught. A null
-            // corpsMessage makes Trim throw to the caller instead of returning false. The body is
-            // declared as Encoding.Unicode, which is UTF-16.
+            // corpsMessage makes Trim throw to the caller instead of returning false.
             try
             {
                 SmtpMail.Send(unEmail);

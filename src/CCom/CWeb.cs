@@ -209,7 +209,7 @@ namespace BelmeNo.CCom
 
         public static string BuildUrl(string Url)
         {
-            if (Url.StartsWith("http://"))
+            if (Url.StartsWith("http://") || Url.StartsWith("https://"))
             {
                 return Url;
             }

@@ -21,8 +21,10 @@ namespace BelmeNo.Tests
             Assert.Equal(new[] { "un", "deux", "trois", "quatre" }, File.ReadAllLines(fichier));
             Assert.Equal(new FileInfo(fichier).Length, CIO.TailleFichier(fichier));
             Assert.Equal(0, io.TailleMoFichier());
+            Assert.True(CIO.ChangerExtensionFichier(fichier, "txt"));
+            Assert.Equal(4, File.ReadAllLines(fichier).Length);
 
-            Assert.True(io.RenommerFichier(Chemin("sous/dossier/notes2.txt")));
+            Assert.True(io.RenommerFichier("notes2.txt"));
             Assert.True(io.IsExistant());
             Assert.False(File.Exists(fichier));
             Assert.True(io.ChangerExtensionFichier("log"));
@@ -56,9 +58,16 @@ namespace BelmeNo.Tests
             Assert.True(CIO.SupprimerRepertoire(rep));
             Assert.False(CIO.SupprimerRepertoire(rep));
             Assert.Equal("c", CIO.GetNameDernierRep("a\\b//c"));
+            Assert.Equal("c", CIO.GetNameDernierRep("a/b/c/"));
             Assert.Equal(new[] { "/x/y", "f.txt" }, CIO.SplitNomRepertoireChemin("/x/y/f.txt"));
             Assert.Equal("/x/f.log", CIO.FormaterExtensionNomFichier("/x/f.txt", "log"));
             Assert.Equal(1.5, CIO.OctectsToMo(1572864));
+
+            string courant = Directory.GetCurrentDirectory();
+            Directory.SetCurrentDirectory(Dossier);
+            try { Assert.Equal("nu.txt", CIO.CreerFichier("nu.txt")); }
+            finally { Directory.SetCurrentDirectory(courant); }
+            Assert.True(File.Exists(Chemin("nu.txt")));
         }
 
         [Fact]

@@ -9,7 +9,7 @@ namespace BelmeNo.Tests
         public void LireUnFichierIniEtChercherSesValeurs()
         {
             string fichier = Chemin("config.ini");
-            File.WriteAllText(fichier, "version=3\n[General]\nnom=Dupont\nage:42\n\n[Autre]\nnom=Martin\n");
+            File.WriteAllText(fichier, "version=3\n[General]\nnom = Dupont\nage:42\n\n[Autre]\nnom=Martin\n");
             CIni ini = new CIni(fichier);
 
             Assert.Equal(1, ini.RecupererFichierProperties());
@@ -49,16 +49,22 @@ namespace BelmeNo.Tests
             CIni vide = new CIni(Chemin("vide.ini"));
             Assert.Equal(0, vide.RecupererFichierProperties());
             Assert.True(vide.IsErreurRecupIni);
+
+            File.WriteAllText(Chemin("double.ini"), "[S]\na=1\na=2\n");
+            CIni cleEnDouble = new CIni(Chemin("double.ini"));
+            Assert.Equal(-1, cleEnDouble.RecupererFichierProperties());
+            Assert.True(cleEnDouble.IsErreurRecupIni);
         }
 
         [Fact]
         public void LigneSansSeparateurRangeeSousUneCleInconnue()
         {
-            File.WriteAllText(Chemin("bancal.ini"), "[S]\ntexte seul\n");
+            File.WriteAllText(Chemin("bancal.ini"), "[S]\ntexte seul\nurl=http://h:80\n");
             CIni ini = new CIni(Chemin("bancal.ini"));
 
             Assert.Equal(1, ini.RecupererFichierProperties());
             Assert.Equal("valeur_1", ini.RecupererValeurParametre("s", "inconnu_1"));
+            Assert.Equal("http://h:80", ini.RecupererValeurParametre("s", "url"));
         }
 
         [Fact]

@@ -30,6 +30,8 @@ namespace BelmeNo.Tests
             Assert.Contains("Message : panne", texte);
             Assert.Contains("> CRITIQUE - ", texte);
             Assert.Contains("Message : panne", lignes);
+            Assert.Contains("echec", lignes);
+            Assert.Contains("\r\ngrave\r\n", texte);
         }
 
         [Fact]

@@ -57,7 +57,7 @@ namespace BelmeNo.Tests
         }
 
         /// <summary>
-        /// Le seul mail reçu, octet pour octet : les en-têtes sont en ASCII, le corps en UTF-16.
+        /// Le seul mail reçu, octet pour octet : les en-têtes sont en ASCII, le corps en UTF-8.
         /// </summary>
         private string SeulRecu()
         {
@@ -69,9 +69,9 @@ namespace BelmeNo.Tests
             return Encoding.GetEncoding("iso-8859-1").GetString(octets);
         }
 
-        private static string Utf16(string texte)
+        private static string Utf8(string texte)
         {
-            return Octets(Encoding.Unicode.GetBytes(texte));
+            return Octets(Encoding.UTF8.GetBytes(texte));
         }
 
         [Fact]
@@ -90,7 +90,7 @@ namespace BelmeNo.Tests
             Assert.Contains("Subject: Rapport", mail);
             Assert.Contains("Importance: high", mail);
             Assert.Contains("Content-Type: text/html", mail);
-            Assert.Contains(Utf16("<b>Corps</b>"), mail);
+            Assert.Contains(Utf8("<b>Corps</b>"), mail);
             Assert.Contains("filename=\"piece.txt\"", mail);
             Assert.Contains(Convert.ToBase64String(Encoding.ASCII.GetBytes("piece jointe")), mail);
         }
@@ -107,8 +107,8 @@ namespace BelmeNo.Tests
             Assert.Contains("Subject: Pas de sujet", recu);
             Assert.Contains("Importance: low", recu);
             Assert.Contains("Content-Type: text/plain", recu);
-            Assert.Contains(Utf16("texte"), recu);
-            Assert.DoesNotContain(Utf16(" texte"), recu);
+            Assert.Contains(Utf8("texte"), recu);
+            Assert.DoesNotContain(Utf8(" texte"), recu);
         }
 
         [Fact]
@@ -148,9 +148,9 @@ namespace BelmeNo.Tests
             Assert.True(CMail.EnvoyerMail("moi@exemple.org", "toi@exemple.org", Serveur, "Lignes", new ArrayList { "ligne1", "ligne2" }));
 
             string mail = SeulRecu();
-            Assert.Contains(Utf16("ligne1\n"), mail);
-            Assert.Contains(Utf16("\nligne2"), mail);
-            Assert.DoesNotContain(Utf16("\\r\\n"), mail);
+            Assert.Contains(Utf8("ligne1\n"), mail);
+            Assert.Contains(Utf8("\nligne2"), mail);
+            Assert.DoesNotContain(Utf8("\\r\\n"), mail);
         }
 
         [Fact]

@@ -29,6 +29,7 @@ namespace BelmeNo.Tests
             Assert.Equal(new[] { "a", "b" }, CTraitementCar.GetListeBlocsTexte("x<a>y<b>z<a>", "<", ">", false));
             Assert.Equal(new[] { "<a>" }, CTraitementCar.GetListeBlocsTexte("<a>", "<", ">", true));
             Assert.Empty(CTraitementCar.GetListeBlocsTexte("sans bloc", "<", ">", false));
+            Assert.Equal(new[] { "b" }, CTraitementCar.GetListeBlocsTexte("x<>y<b>", "<", ">", false));
         }
 
         [Fact]
