@@ -166,11 +166,11 @@ namespace BelmeNo
             int m = maDate.Month + 12 * A - 3;
 
             // This gives the Julian day number of the date.
-            dayOfYear = (int)(maDate.Day + (153 * m + 2) / 5 + 365 * y + (int)(y / 4) - (int)(y / 100) + (int)(y / 400) - 32045);
+            dayOfYear = maDate.Day + (153 * m + 2) / 5 + 365 * y + y / 4 - y / 100 + y / 400 - 32045;
             int d1 = ((dayOfYear + 31741 - (dayOfYear % 7)) % 146097) % 36524 % 1461;
             int L = d1 / 1460;
             int d2 = (d1 - L) % 365 + L;
-            semaine = (int)(d2 / 7) + 1;
+            semaine = d2 / 7 + 1;
 
             // Early-January days that belong to the previous year's last week return 0 instead of
             // 53.
@@ -192,25 +192,25 @@ namespace BelmeNo
                     case "annee":
                         // A year is taken as 365 days and a month as a twelfth of that, so both
                         // results are approximate.
-                        valReturn = Convert.ToDouble(deltaTime.TotalDays / 365);
+                        valReturn = deltaTime.TotalDays / 365;
                         break;
                     case "mois":
-                        valReturn = Convert.ToDouble(deltaTime.TotalDays / 365 * 12);
+                        valReturn = deltaTime.TotalDays / 365 * 12;
                         break;
                     case "jour":
-                        valReturn = Convert.ToDouble(deltaTime.TotalDays);
+                        valReturn = deltaTime.TotalDays;
                         break;
                     case "heure":
-                        valReturn = Convert.ToDouble(deltaTime.TotalHours);
+                        valReturn = deltaTime.TotalHours;
                         break;
                     case "minute":
-                        valReturn = Convert.ToDouble(deltaTime.TotalMinutes);
+                        valReturn = deltaTime.TotalMinutes;
                         break;
                     case "seconde":
-                        valReturn = Convert.ToDouble(deltaTime.TotalSeconds);
+                        valReturn = deltaTime.TotalSeconds;
                         break;
                     case "milliseconde":
-                        valReturn = Convert.ToDouble(deltaTime.TotalMilliseconds);
+                        valReturn = deltaTime.TotalMilliseconds;
                         break;              
                 }
             return valReturn;

@@ -3,8 +3,6 @@ using System.Text;
 using System.Collections;
 using System.Web.Mail;
 
-using BelmeNo.CCom;
-
 namespace BelmeNo.CCom
 {
     /// <summary>
@@ -369,10 +367,7 @@ namespace BelmeNo.CCom
         /// <returns>bool</returns>
         public static bool EnvoyerMail(string emailExpediteur, string emailsDestinataires, string serveurSMTP, string sujet, string corpsMessage, string login, string password, string[] cheminPieceJointe)
         {
-            ArrayList path = new ArrayList();
-            // The converter's result is cast to ArrayList. Any other runtime type makes the cast
-            // throw before anything is sent.
-            path = (ArrayList)CFormat.ConvertirListeStringsToArrayList(cheminPieceJointe);
+            ArrayList path = CFormat.ConvertirListeStringsToArrayList(cheminPieceJointe);
 
             return EnvoyerMail(emailExpediteur, emailsDestinataires, serveurSMTP, sujet, corpsMessage, null, null, PRIORITE.NORMALE, FORMAT.TEXTE, login, password, path);
         }
@@ -389,10 +384,7 @@ namespace BelmeNo.CCom
         /// <returns>bool</returns>
         public static bool EnvoyerMail(string emailExpediteur, string emailsDestinataires, string serveurSMTP, string sujet, string corpsMessage, string[] cheminPieceJointe)
         {
-            ArrayList path = new ArrayList();
-            // Same conversion and cast as the overload with login. A result of another type throws
-            // here.
-            path = (ArrayList)CFormat.ConvertirListeStringsToArrayList(cheminPieceJointe);
+            ArrayList path = CFormat.ConvertirListeStringsToArrayList(cheminPieceJointe);
 
             return EnvoyerMail(emailExpediteur, emailsDestinataires, serveurSMTP, sujet, corpsMessage, null, null, PRIORITE.NORMALE, FORMAT.TEXTE, null, null, path);
         }

@@ -1,4 +1,3 @@
-using BelmeNo.CCom;
 using System.Net.NetworkInformation;
 
 namespace BelmeNo.CCom

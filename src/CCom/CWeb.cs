@@ -3,7 +3,6 @@ using System.Text;
 using System.Net;
 using System.IO;
 using System.Diagnostics;
-using BelmeNo.CCom;
 
 namespace BelmeNo.CCom
 {
@@ -28,8 +27,7 @@ namespace BelmeNo.CCom
             try
             {
                 WebClient webClient = new WebClient();
-				Stream sisr = webClient.OpenRead(url);
-                StreamReader sr = new StreamReader(sisr);
+                StreamReader sr = new StreamReader(webClient.OpenRead(url));
                 traceSourcePageInternet = sr.ReadToEnd();
                 sr.Close();
             }
@@ -55,19 +53,15 @@ namespace BelmeNo.CCom
 
             //Timeout par défaut de 3 min = 180 sec
             if (timeOut <= 0) { timeOut = 180; }
-            // This value holds seconds, whatever its name says. It is multiplied by 1000 below, so
-            // 30 becomes 30000 ms.
-            int timeOutMilliSec = timeOut;
 
             try
             {
 				WebRequest request = WebRequest.Create(url);
-                request.Timeout = timeOutMilliSec * 1000;
+                request.Timeout = timeOut * 1000;
                 WebResponse response = request.GetResponse();
                 Stream resStream = response.GetResponseStream();
                 // The body is decoded as UTF-8 whatever charset the server announces.
-                Encoding enc = Encoding.GetEncoding("utf-8");
-                StreamReader sr = new StreamReader(resStream, enc);
+                StreamReader sr = new StreamReader(resStream, Encoding.UTF8);
                 html = sr.ReadToEnd();
 
                 if (response != null)
