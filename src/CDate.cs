@@ -157,7 +157,7 @@ namespace BelmeNo
         {
             int semaine;
 
-            int dayOfYear = 0;
+            int jourJulien = 0;
 
             // A is 1 for January and February, so the year is counted from March and any leap day
             // falls at its end.
@@ -166,8 +166,8 @@ namespace BelmeNo
             int m = maDate.Month + 12 * A - 3;
 
             // This gives the Julian day number of the date.
-            dayOfYear = maDate.Day + (153 * m + 2) / 5 + 365 * y + y / 4 - y / 100 + y / 400 - 32045;
-            int d1 = ((dayOfYear + 31741 - (dayOfYear % 7)) % 146097) % 36524 % 1461;
+            jourJulien = maDate.Day + (153 * m + 2) / 5 + 365 * y + y / 4 - y / 100 + y / 400 - 32045;
+            int d1 = ((jourJulien + 31741 - (jourJulien % 7)) % 146097) % 36524 % 1461;
             int L = d1 / 1460;
             int d2 = (d1 - L) % 365 + L;
             semaine = d2 / 7 + 1;

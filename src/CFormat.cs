@@ -95,13 +95,13 @@ namespace BelmeNo
 			return 0;
 		}
 
-		public static string ConvertirArrayListToString(ArrayList arrayListeAConcertir, string separateur)
+		public static string ConvertirArrayListToString(ArrayList arrayListeAConvertir, string separateur)
 		{
 			string retour = null;
-			for(int i = 0; i < arrayListeAConcertir.Count; i++)
+			for(int i = 0; i < arrayListeAConvertir.Count; i++)
 			{
-				retour = retour + arrayListeAConcertir[i].ToString();
-				if (i < arrayListeAConcertir.Count - 1) retour = retour + separateur;
+				retour = retour + arrayListeAConvertir[i].ToString();
+				if (i < arrayListeAConvertir.Count - 1) retour = retour + separateur;
 			}
 			return retour;
 		}

@@ -425,12 +425,12 @@ namespace BelmeNo
 		{
 			if (IsFichierExistant(ancienNomFichier))
 			{				
-				string exec = null;
+				string repertoire = null;
 
 				try
 				{
 				nouveauNomFichier = System.IO.Path.GetFileName(nouveauNomFichier);
-				exec = System.IO.Path.GetDirectoryName(ancienNomFichier);
+				repertoire = System.IO.Path.GetDirectoryName(ancienNomFichier);
 				}
 				catch(IOException e)
 				{
@@ -439,7 +439,7 @@ namespace BelmeNo
 				}
 			
 				// en utilisant la fonction DeplacerFichier	
-				return(DeplacerFichier(ancienNomFichier, System.IO.Path.Combine(exec, nouveauNomFichier)));
+				return(DeplacerFichier(ancienNomFichier, System.IO.Path.Combine(repertoire, nouveauNomFichier)));
 
 			}
 						

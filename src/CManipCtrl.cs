@@ -85,11 +85,28 @@ namespace BelmeNo
         /// <summary>
         /// griser un ctrl, en fonction de l'image en paramètre 
         /// </summary>
-        public static void Griser(Image imageDegrisee, Button btn)
+        public static void Griser(Image imageGrisee, Button btn)
         {
             // The image slot is chosen the same way as in CreerImagesFromButton: the background
             // image if one is set, otherwise Image.
             btn.Enabled = false;
+            if (btn.BackgroundImage != null)
+            {
+                btn.BackgroundImage = imageGrisee;
+            }
+            else
+            {
+                btn.Image = imageGrisee;
+            }
+        }
+
+        /// <summary>
+        /// Dégriser un ctrl, en remettant l'image en paramètre
+        /// </summary>
+        public static void Degriser(Image imageDegrisee, Button btn)
+        {
+            // This mirrors Griser and picks the same image slot.
+            btn.Enabled = true;
             if (btn.BackgroundImage != null)
             {
                 btn.BackgroundImage = imageDegrisee;
@@ -97,23 +114,6 @@ namespace BelmeNo
             else
             {
                 btn.Image = imageDegrisee;
-            }
-        }
-
-        /// <summary>
-        /// Dégriser un ctrl, en remettant l'image en paramètre
-        /// </summary>
-        public static void Degriser(Image imgageGrisee, Button btn)
-        {
-            // This mirrors Griser and picks the same image slot.
-            btn.Enabled = true;
-            if (btn.BackgroundImage != null)
-            {
-                btn.BackgroundImage = imgageGrisee;
-            }
-            else
-            {
-                btn.Image = imgageGrisee;
             }
 
         }
@@ -124,19 +124,17 @@ namespace BelmeNo
         /// </summary>
         public static void MakeTransparenceBackGImg(Form frm)
         {
-            // Récuperation du sprite sheet
-            Image ImgBackg = frm.BackgroundImage;
-            // Convertion en bitmap 
-            Bitmap BitmapSpriteSheet = (Bitmap)ImgBackg;
+            // Récuperation de l'image de fond en bitmap
+            Bitmap bitmapFond = (Bitmap)frm.BackgroundImage;
 
             // The background must be a Bitmap at least 2x2 pixels. The colour at (1,1) becomes the
             // form's transparency key.
-            frm.TransparencyKey = BitmapSpriteSheet.GetPixel(1, 1);
+            frm.TransparencyKey = bitmapFond.GetPixel(1, 1);
             // This alters the background bitmap in place; the form's own image object is the one
             // that changes.
-            BitmapSpriteSheet.MakeTransparent(frm.TransparencyKey);
+            bitmapFond.MakeTransparent(frm.TransparencyKey);
 
-            frm.BackgroundImage = BitmapSpriteSheet;
+            frm.BackgroundImage = bitmapFond;
             // The back colour is set to the key so areas not covered by the image are also
             // see-through.
             frm.BackColor = frm.TransparencyKey;          
